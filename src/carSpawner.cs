@@ -1,0 +1,84 @@
+using UnityEngine;
+
+/// <summary>
+/// Spawns enemies, coin columns and missile boxes at the spawner's y, at a random x within ±maxPos.
+/// </summary>
+public class carSpawner : MonoBehaviour
+{
+    public GameObject[] enemyCars;
+    public GameObject coin;
+    public GameObject missileBox;
+    public float maxPos = 2.05f;
+    public float carDelayTimer = 1.2f;
+    public float coindelayTimer = 3;
+    public float missileBoxDelayTimer = 80;
+    int carNo;
+    float timer;
+    float t;
+    float missileTimer;
+
+    void Start()
+    {
+        timer = carDelayTimer;
+        t = coindelayTimer;
+        missileTimer = missileBoxDelayTimer;
+    }
+
+    void Update()
+    {
+        // Three independent countdowns. Each is reset to its full delay after firing, so leftover
+        // frame time is dropped.
+        timer -= Time.deltaTime;
+        t -= Time.deltaTime;
+        missileTimer -= Time.deltaTime;
+        if (timer <= 0)
+        {
+            Vector3 carPos = new Vector3(Random.Range(-maxPos, maxPos), transform.position.y, transform.position.z);
+            // The integer Range excludes its upper bound, giving 0 to 5, so enemyCars needs at
+            // least six entries.
+            carNo = Random.Range(0, 6);
+            Instantiate(enemyCars[carNo], carPos, transform.rotation);
+            timer = carDelayTimer;
+        }
+        if (t <= 0)
+        {
+            float rndXaxis = Random.Range(-maxPos, maxPos);
+            // From 0 to 5 coins, so a wave may be empty. The coins stack in one column, one unit
+            // apart.
+            int rndCoinCount = Random.Range(0, 6);
+            for (int i = 0; i < rndCoinCount; i++)
+            {
+                Vector3 coinPos = new Vector3(rndXaxis, transform.position.y + i, transform.position.z);
+                Instantiate(coin, coinPos, transform.rotation);
+            }
+
+            t = coindelayTimer;
+        }
+        if (missileTimer <= 0)
+        {
+            Vector3 missilePos = new Vector3(Random.Range(-maxPos, maxPos), transform.position.y, transform.position.z);
+            Instantiate(missileBox, missilePos, transform.rotation);
+            missileTimer = missileBoxDelayTimer;
+        }
+    }
+    
+    /// <summary>
+    /// Missiles that reach the spawner are removed whether their colliders are solid or triggers.
+    /// </summary>
+    void OnCollisionEnter2D(Collision2D other)
+    {
+        if (other.gameObject.tag == "Missile")
+        {
+            Destroy(other.gameObject);
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D other)
+    {
+        if (other.gameObject.tag == "Missile")
+        {
+            Destroy(other.gameObject);
+        }
+    }
+
+}
