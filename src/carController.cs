@@ -56,7 +56,7 @@ public class carController : MonoBehaviour
         {
             missile = missileTripple;
         }
-        missileCount = 10;
+        mc.count = 10;
         carPosition = transform.position;
         // "Vehicle" is 1-based: 1 selects sprites[0]. A value of 0 or above sprites.Length keeps
         // the sprite set in the scene.
