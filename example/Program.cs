@@ -130,6 +130,7 @@ Say("22. Two seconds later", $"{ui.scoreText.text}, interstitial shown {Intersti
 
 SceneManager.LoadScene("menu");
 Scenes.Run(1);
+Say("11. Back at the menu", $"banners {Engine.objects.Count(o => o.GetComponent<adScript>() != null)}");
 Find<menuMain>().ExitGame();
 Say("10. Exit", $"application quit {Application.quit}");
 

@@ -3,6 +3,7 @@ using GoogleMobileAds.Api;
 
 public class adScript : MonoBehaviour
 {
+    private static adScript instance;
     private BannerView bannerAd;
 
     private const string APP_ID = "YOUR_ADMOB_APP_ID";
@@ -11,10 +12,16 @@ public class adScript : MonoBehaviour
     private const string BANNER_AD_ID_TEST = "ca-app-pub-3940256099942544/6300978111";
 
     /// <summary>
-    /// Survives scene loads, so Start runs once and only one banner is created for the session.
+    /// Survives scene loads, and the copy that a reloaded scene brings removes itself, so only one banner is created for the session.
     /// </summary>
     private void Awake()
     {
+        if (instance != null)
+        {
+            Destroy(gameObject);
+            return;
+        }
+        instance = this;
         // Keep this prefab from Destroy
         DontDestroyOnLoad(this);
     }

@@ -40,9 +40,15 @@ namespace UnityEngine
         public static Color grey => new Color(0.5f, 0.5f, 0.5f);
     }
 
+#pragma warning disable CS0660, CS0661
     public class Object
     {
         public string name;
+
+        // As in Unity, a destroyed object compares equal to null.
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(Alive(a), Alive(b));
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        static Object Alive(Object o) => (o as GameObject ?? (o as Component)?.gameObject)?.destroyed == true ? null : o;
         public static void Destroy(GameObject obj) => obj.destroyed = true;
         public static void DontDestroyOnLoad(Component target) => target.gameObject.kept = true;
         public static T FindObjectOfType<T>() where T : Component => Engine.objects.Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
@@ -151,7 +157,7 @@ namespace UnityEngine
             time += Time.deltaTime;
             List<MonoBehaviour> fresh = Scripts().Where(m => !m.started).ToList();
             fresh.ForEach(m => m.Send("Awake"));
-            foreach (MonoBehaviour m in fresh)
+            foreach (MonoBehaviour m in fresh.Where(m => !m.gameObject.destroyed))
             {
                 m.started = true;
                 m.Send("Start");
@@ -199,6 +205,7 @@ namespace UnityEngine
         // Empties the scene, kept objects too, for a fresh start; PlayerPrefs stay.
         public static void Reset()
         {
+            objects.ForEach(o => o.destroyed = true);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();

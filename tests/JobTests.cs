@@ -177,8 +177,12 @@ public class JobTests
         Assert.Equal(AdPosition.Bottom, BannerView.last.position);
         Assert.Same(AdSize.SmartBanner, BannerView.last.size);
         Assert.True(BannerView.last.loaded);
+        BannerView banner = BannerView.last;
         Load<carController>("game");
         Assert.Same(ad, Find<adScript>());
+        Load<menuMain>("menu");
+        Assert.Same(ad, Find<adScript>());
+        Assert.Same(banner, BannerView.last);
         ad.showBannerAd();
         Assert.True(BannerView.last.showing);
         ad.hideBannerAd();
