@@ -13,14 +13,14 @@ public class carSpawner : MonoBehaviour
     public float coindelayTimer = 3;
     public float missileBoxDelayTimer = 80;
     int carNo;
-    float timer;
-    float t;
+    float carTimer;
+    float coinTimer;
     float missileTimer;
 
     void Start()
     {
-        timer = carDelayTimer;
-        t = coindelayTimer;
+        carTimer = carDelayTimer;
+        coinTimer = coindelayTimer;
         missileTimer = missileBoxDelayTimer;
     }
 
@@ -28,19 +28,19 @@ public class carSpawner : MonoBehaviour
     {
         // Three independent countdowns. Each is reset to its full delay after firing, so leftover
         // frame time is dropped.
-        timer -= Time.deltaTime;
-        t -= Time.deltaTime;
+        carTimer -= Time.deltaTime;
+        coinTimer -= Time.deltaTime;
         missileTimer -= Time.deltaTime;
-        if (timer <= 0)
+        if (carTimer <= 0)
         {
             Vector3 carPos = new Vector3(Random.Range(-maxPos, maxPos), transform.position.y, transform.position.z);
             // The integer Range excludes its upper bound, giving 0 to 5, so enemyCars needs at
             // least six entries.
             carNo = Random.Range(0, 6);
             Instantiate(enemyCars[carNo], carPos, transform.rotation);
-            timer = carDelayTimer;
+            carTimer = carDelayTimer;
         }
-        if (t <= 0)
+        if (coinTimer <= 0)
         {
             float rndXaxis = Random.Range(-maxPos, maxPos);
             // From 0 to 5 coins, so a wave may be empty. The coins stack in one column, one unit
@@ -52,7 +52,7 @@ public class carSpawner : MonoBehaviour
                 Instantiate(coin, coinPos, transform.rotation);
             }
 
-            t = coindelayTimer;
+            coinTimer = coindelayTimer;
         }
         if (missileTimer <= 0)
         {
