@@ -118,10 +118,10 @@ public class carController : MonoBehaviour
                 am.coinPickSound.Play();
 
             Destroy(other.gameObject);
-            int c;
-            c = PlayerPrefs.GetInt("Coins");
-            c++;
-            PlayerPrefs.SetInt("Coins", c);
+            int coins;
+            coins = PlayerPrefs.GetInt("Coins");
+            coins++;
+            PlayerPrefs.SetInt("Coins", coins);
         }
         if (other.gameObject.tag == "Missile Box")
         {
