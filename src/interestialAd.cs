@@ -52,10 +52,8 @@ public class interestialAd : MonoBehaviour
     }
     private void RequestInterstitialAds()
     {
-        string adUnitId = INTERSTITIAL_AD_ID;
-
         // Initialize an InterstitialAd.
-        this.interstitial = new InterstitialAd(adUnitId);
+        this.interstitial = new InterstitialAd(INTERSTITIAL_AD_ID);
         // Create an empty ad request.
         AdRequest request = new AdRequest.Builder().Build();
         // The close handler is attached before LoadAd is called.
